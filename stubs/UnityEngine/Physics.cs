@@ -71,8 +71,8 @@ namespace UnityEngine
         // The touching pairs, and whether each is a collision rather than a trigger.
         internal static Dictionary<(Collider2D, Collider2D), bool> contacts = new Dictionary<(Collider2D, Collider2D), bool>();
 
-        // Casts a box along an axis (the angle is not used): the nearest collider on the mask's layers that it meets, passing over
-        // those that it overlaps where it starts.
+        // Casts a box along an axis, the angle not used: the nearest collider on the mask's layers that it
+        // meets, passing over those that it overlaps where it starts.
         public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask = -1)
         {
             var box = new Bounds(origin, size);
