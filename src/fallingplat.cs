@@ -12,16 +12,14 @@ public class fallingplat : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // These read the platform's own components, not the player's, so the boxcast below is from
-        // the platform's bounds.
-        playerrb = gameObject.GetComponent<Rigidbody2D>();
-        playerbox = gameObject.GetComponent<BoxCollider2D>();
+        playerrb = player.GetComponent<Rigidbody2D>();
+        playerbox = player.GetComponent<BoxCollider2D>();
         rb = gameObject.GetComponent<Rigidbody2D>();
         box = gameObject.GetComponent<BoxCollider2D>();
     }
     void OnCollisionEnter2D(Collision2D other)
     {
-        if (other.collider.gameObject == player)
+        if (other.collider.gameObject == player && !started)
         {
             update();
         }
@@ -37,15 +35,19 @@ public class fallingplat : MonoBehaviour
         // Velocity drops by about 1 more each call, so the fall speeds up steadily.
         rb.velocity = new Vector2(0,-1 + rb.velocity.y + Time.deltaTime/2);
         updateplayerpos();
-        // Reschedules itself every 0.02 seconds with no stop, so the fall never ends once started.
-        Invoke("update",0.02f);
+        // Reschedules itself every 0.02 seconds until the platform lands on the tilemap; then it falls on
+        // at its last speed.
+        if (!box.isTrigger)
+        {
+            Invoke("update",0.02f);
+        }
     }
     void updateplayerpos()
     {
-        if(Physics2D.BoxCast(playerbox.bounds.center, playerbox.bounds.size, 0.25f, Vector2.down, 0.01f) == false && Input.GetAxis("Jump") != 1)
+        if(Physics2D.BoxCast(playerbox.bounds.center, playerbox.bounds.size, 0.25f, Vector2.down, 0.01f, 1 << tilemap.layer) == false && Input.GetAxis("Jump") != 1)
         {
-            // Pulls the player down at the platform's speed unless jump is held, keeping them on
-            // the falling platform.
+            // Pulls the player down at the platform's speed when nothing of the ground's layer is under
+            // them, unless jump is held, keeping them on the falling platform.
             player.GetComponent<Rigidbody2D>().velocity = new Vector2(player.GetComponent<Rigidbody2D>().velocity.x, -1 + rb.velocity.y + Time.deltaTime/2);
         }
     }

@@ -162,8 +162,18 @@ public class LevelTests
         Play("");
         Assert.Equal(speed - 0.99f, platform.velocity.y, 3);
         Assert.Equal(platform.velocity.y - 0.99f, velocity.y, 3);
-        Play("", 20);
+        // Landing on it again starts no second fall
+        Play("", 5);
+        speed = platform.velocity.y;
+        Play("");
+        Assert.Equal(speed - 0.99f, platform.velocity.y, 3);
+        Play("", 15);
         Assert.True(platform.GetComponent<BoxCollider2D>().isTrigger);
+        // Once it has landed, a jump from the tilemap is not pulled down
+        Play("", 5);
+        Play("Jump=1");
+        Play("");
+        Assert.Equal(10 + 2 * gravityStep, velocity.y, 3);
     }
 
     [Fact]

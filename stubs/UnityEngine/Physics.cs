@@ -72,14 +72,14 @@ namespace UnityEngine
         internal static Dictionary<(Collider2D, Collider2D), bool> contacts = new Dictionary<(Collider2D, Collider2D), bool>();
 
         // Casts a box along an axis, the angle not used: the nearest collider on the mask's layers that it
-        // meets, passing over those that it overlaps where it starts.
+        // meets, counting those that it overlaps where it starts.
         public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask = -1)
         {
             var box = new Bounds(origin, size);
             var swept = Swept(box, direction * distance);
             return new RaycastHit2D
             {
-                collider = Colliders().Where(c => (layerMask & 1 << c.gameObject.layer) != 0 && Overlap(swept, c.bounds, -slop) && !Overlap(box, c.bounds, -slop))
+                collider = Colliders().Where(c => (layerMask & 1 << c.gameObject.layer) != 0 && Overlap(swept, c.bounds, -slop))
                     .OrderBy(c => (c.bounds.center.x - origin.x) * direction.x + (c.bounds.center.y - origin.y) * direction.y).FirstOrDefault()
             };
         }
