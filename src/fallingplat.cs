@@ -48,7 +48,7 @@ public class fallingplat : MonoBehaviour
         {
             // Pulls the player down at the platform's speed when nothing of the ground's layer is under
             // them, unless jump is held, keeping them on the falling platform.
-            player.GetComponent<Rigidbody2D>().velocity = new Vector2(player.GetComponent<Rigidbody2D>().velocity.x, -1 + rb.velocity.y + Time.deltaTime/2);
+            playerrb.velocity = new Vector2(playerrb.velocity.x, -1 + rb.velocity.y + Time.deltaTime/2);
         }
     }
 }
