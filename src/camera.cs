@@ -11,7 +11,7 @@ public class camera : MonoBehaviour
         if (cammode == "onplayer")//camera modes, for testing probobly wont exitst in final game
         {
             // Offset of -10 on z keeps the camera in front of the 2D scene.
-            gameObject.gameObject.transform.position = new Vector3(player.transform.position.x, player.transform.position.y, player.transform.position.z - 10);
+            gameObject.transform.position = new Vector3(player.transform.position.x, player.transform.position.y, player.transform.position.z - 10);
         }
     }
 }
